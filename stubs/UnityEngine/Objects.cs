@@ -29,6 +29,11 @@ namespace UnityEngine
 			return copy;
 		}
 
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return PlayerLoop.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+		}
+
 		// takes effect at the end of the frame
 		public static void Destroy(Object obj)
 		{

@@ -56,12 +56,12 @@ namespace UnityEngine
 			Time.deltaTime = step;
 			time += step;
 			frame++;
-			foreach (var behaviour in Behaviours().Where(b => !b.started))
+			foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.started))
 			{
 				behaviour.started = true;
 				Call(behaviour, "Start");
 			}
-			foreach (var behaviour in Behaviours().Where(b => b.started))
+			foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started))
 				Call(behaviour, "Update");
 			foreach (var routine in routines.ToList())
 			{
@@ -101,11 +101,6 @@ namespace UnityEngine
 		{
 			foreach (var gameObject in scene.Where(o => o.activeInHierarchy).ToList())
 				gameObject.SendMessage(methodName, value);
-		}
-
-		static List<MonoBehaviour> Behaviours()
-		{
-			return scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 		}
 
 		// runs the routine up to its next yield: after WaitForSeconds it goes on once that much game time has passed, after anything else on the next frame
