@@ -16,14 +16,14 @@ namespace UnityEngine
 		internal static readonly List<Object> doomed = new List<Object>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static int frame;
-		static float time;
+		static double time;
 
 		class Routine
 		{
 			public MonoBehaviour owner;
 			public IEnumerator body;
 			public int frame;
-			public float time;
+			public double time;
 		}
 
 		// empties the scene and forgets what PlayerPrefs read, as a new start of the player
