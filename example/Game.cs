@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Game
 {
-	static readonly string[] menus = { "tutorial", "short_instruction", "main_menu", "upgrade_menu", "shop_menu", "stats_menu", "settings_menu", "ranking_menu", "broke_menu", "notification" };
+	public static readonly string[] menus = { "tutorial", "short_instruction", "main_menu", "upgrade_menu", "shop_menu", "stats_menu", "settings_menu", "ranking_menu", "broke_menu", "notification" };
 	static readonly string[] symbols = { "blank", "J", "Q", "K", "A", "free_spin", "jackpot", "gold", "diamond", "special" };
 	static dozer game;
 	static Text name_input;

@@ -8,7 +8,6 @@ using Xunit;
 // the game as the example starts it, each test in a fresh working directory
 public class SceneTest : IDisposable
 {
-	protected static readonly string[] menus = { "tutorial", "short_instruction", "main_menu", "upgrade_menu", "shop_menu", "stats_menu", "settings_menu", "ranking_menu", "broke_menu", "notification" };
 	protected readonly string directory = Directory.CreateTempSubdirectory("coinpusher").FullName;
 	protected readonly StringWriter log = new StringWriter();
 	protected dozer game;
@@ -46,7 +45,7 @@ public class SceneTest : IDisposable
 
 	protected static string[] Shown()
 	{
-		return menus.Where(m => GameObject.Find(m) != null).ToArray();
+		return Game.menus.Where(m => GameObject.Find(m) != null).ToArray();
 	}
 
 	protected static GameObject[] Pieces(int kind)
