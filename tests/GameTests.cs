@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -11,6 +12,7 @@ public class SceneTest : IDisposable
 	protected readonly string directory = Directory.CreateTempSubdirectory("coinpusher").FullName;
 	protected readonly StringWriter log = new StringWriter();
 	protected dozer game;
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	public SceneTest()
 	{
@@ -21,6 +23,7 @@ public class SceneTest : IDisposable
 
 	public void Dispose()
 	{
+		CultureInfo.CurrentCulture = culture;
 		Directory.SetCurrentDirectory(Path.GetTempPath());
 		Directory.Delete(directory, true);
 	}
@@ -271,14 +274,17 @@ public class GameTests : SceneTest
 	[Fact]
 	public void QuitAndEscapeSaveAndTheBackupComesBackWithoutARegenerationLimit()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a comma for the decimal point
 		Play();
 		game.level = 4;
 		game.mystats[4] = 2;
+		(game.bonus_height, game.fence_position) = (0.9f, -0.2f);
 		Do("tap 540 500", "press menu 1", "key escape");
 		Assert.True(PlayerLoop.quit);
-		int table = Pieces(1).Length;
+		var table = Pieces(1).Select(o => o.transform.position).ToArray();
 		game = Game.Load();
-		Assert.Equal((99, 4, 2, table), (game.coins, game.level, game.mystats[4], Pieces(1).Length));
+		Assert.Equal((99, 4, 2), (game.coins, game.level, game.mystats[4]));
+		Assert.Equal(table, Pieces(1).Select(o => o.transform.position));
 
 		game.tokens = 3;
 		Do("quit");
@@ -288,7 +294,7 @@ public class GameTests : SceneTest
 		game = Game.Load();
 		Assert.Equal((7, 3), (game.coins, game.tokens));
 		Do("wait 2.1");
-		Assert.Equal((99, 0, 50, 4), (game.coins, game.tokens, game.regeneration_limit, game.level));
+		Assert.Equal((99, 0, 50, 4, 0.9f, -0.2f), (game.coins, game.tokens, game.regeneration_limit, game.level, game.bonus_height, game.fence_position));
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 using System.IO;
 using UnityScript.Lang;
@@ -536,7 +537,7 @@ public class dozer : MonoBehaviour {
 				case "999": speaker.PlayOneShot(big_win,sound_volume);StartCoroutine(multi_spawn(1.8f,2.1f,1.3f,0.0f,6,2,0.2f));add_points(100);break;
 				default: break;
 			}
-			save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(),fence_position.ToString(),bonus_height.ToString());
+			save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(CultureInfo.InvariantCulture),fence_position.ToString(CultureInfo.InvariantCulture),bonus_height.ToString(CultureInfo.InvariantCulture));
 		}
 		else if(s1==s2)	{
 			s=s1.ToString()+s2.ToString();
@@ -618,7 +619,7 @@ public class dozer : MonoBehaviour {
 		GameObject[] coin_go = GameObject.FindGameObjectsWithTag("coin");
 		string mydata = String.Empty;
 		foreach(GameObject no in coin_go) {
-			mydata+=(no.GetComponent(typeof(coin)) as coin).typ.ToString()+"a"+no.transform.position.x.ToString()+"a"+no.transform.position.y.ToString()+"a"+no.transform.position.z.ToString()+"a"+no.transform.eulerAngles.x+"a"+no.transform.eulerAngles.y+"a"+no.transform.eulerAngles.z+"b";
+			mydata+=(no.GetComponent(typeof(coin)) as coin).typ.ToString()+"a"+no.transform.position.x.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.position.y.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.position.z.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture)+"b";
 		}
 		save_time();
 		PlayerPrefs.SetString("mysave",mydata);
@@ -825,7 +826,7 @@ public class dozer : MonoBehaviour {
 		spawn(1.8f,2.1f,0.77f,2);
 		speaker.PlayOneShot(level_up_sound,sound_volume);
 		speichern();
-		save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(),fence_position.ToString(),bonus_height.ToString());
+		save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(CultureInfo.InvariantCulture),fence_position.ToString(CultureInfo.InvariantCulture),bonus_height.ToString(CultureInfo.InvariantCulture));
 	}
 	
 	//Ein-/Ausgabe verarbeiten
@@ -856,7 +857,7 @@ public class dozer : MonoBehaviour {
 		mymenu=i;
 		main_menu.SetActive(false);upgrade_menu.SetActive(false);settings_menu.SetActive(false);	stats_menu.SetActive(false); rangking_menu.SetActive(false); shop_menu.SetActive(false);short_instructions.SetActive(false);tutorial_menu.SetActive(false);notification_screen.SetActive(false);broke_menu.SetActive(false);
 		if(i==0) return;
-		else if(i==1) {main_menu.SetActive(true);fullscreen_ad(20);save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(),fence_position.ToString(),bonus_height.ToString());}
+		else if(i==1) {main_menu.SetActive(true);fullscreen_ad(20);save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(CultureInfo.InvariantCulture),fence_position.ToString(CultureInfo.InvariantCulture),bonus_height.ToString(CultureInfo.InvariantCulture));}
 		else if(i==2) {upgrade_menu.SetActive(true);fullscreen_ad(200);}
 		else if(i==3) shop_menu.SetActive(true);
 		else if(i==4) {stats_menu.SetActive(true);fullscreen_ad(200);}
@@ -876,7 +877,7 @@ public class dozer : MonoBehaviour {
 	//Interstitial in Abhängigkeit von der Prozentzahl anzeigen
 	public void fullscreen_ad(float i){if(i>Random.Range(0,1000)&&adfree==0) AdmobAd.Instance().LoadInterstitialAd();}
 	//Im-App-Käufe abwickeln
-	public void buy(string sku){GoogleIAB.Instance().Purchase(sku); save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(),fence_position.ToString(),bonus_height.ToString());}
+	public void buy(string sku){GoogleIAB.Instance().Purchase(sku); save_backup(points.ToString(),coins.ToString(),tokens.ToString(),regeneration_limit.ToString(),regeneration_time.ToString(CultureInfo.InvariantCulture),fence_position.ToString(CultureInfo.InvariantCulture),bonus_height.ToString(CultureInfo.InvariantCulture));}
 	public void bought(string sku){switch(sku) {
 		case "c1": coins+=50;break;
 		case "c2": coins+=110;break;
