@@ -81,11 +81,6 @@ namespace UnityEngine
 			return components.FirstOrDefault(type.IsInstanceOfType);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return components.FirstOrDefault(c => c.GetType().Name == type);
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return (T)GetComponent(typeof(T));

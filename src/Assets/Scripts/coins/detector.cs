@@ -20,11 +20,11 @@ public class detector : MonoBehaviour
 	{
 		if(this.gameObject.name == "win_detect")
 		{
-			((dozer)(GameObject.Find("main").GetComponent("dozer")))	.object_detected(1,((coin)(col.gameObject.GetComponent("coin"))).typ);
+			GameObject.Find("main").GetComponent<dozer>().object_detected(1,col.gameObject.GetComponent<coin>().typ);
 		}
 		else if(this.gameObject.name == "spin_detect")
 		{
-			((dozer)(GameObject.Find("main").GetComponent("dozer")))	.object_detected(2,((coin)(col.gameObject.GetComponent("coin"))).typ);
+			GameObject.Find("main").GetComponent<dozer>().object_detected(2,col.gameObject.GetComponent<coin>().typ);
 		}
 	}
 }
