@@ -35,7 +35,7 @@ public class level_up : MonoBehaviour
 		timer = 0;
 
 		gameObject.transform.parent = GameObject.Find("progress_menu").transform;
-		((RectTransform)GetComponent(typeof(RectTransform))).transform.localScale = new Vector3(0, 0, 0);
+		transform.localScale = new Vector3(0, 0, 0);
 		((RectTransform)GetComponent(typeof(RectTransform))).anchoredPosition = new Vector2(0, 550);
 	}
 
@@ -44,7 +44,7 @@ public class level_up : MonoBehaviour
 		//scaling
 		if (timer < 1)
 		{
-			((RectTransform)GetComponent(typeof(RectTransform))).transform.localScale = new Vector3(timer, timer, timer);
+			transform.localScale = new Vector3(timer, timer, timer);
 			//fadeout
 		}
 		else if (timer > 2)

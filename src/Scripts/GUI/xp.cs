@@ -54,9 +54,9 @@ public class xp : MonoBehaviour
 		((RectTransform)GetComponent(typeof(RectTransform))).anchoredPosition = pos;
 
 		//fadeout
-		Color col = ((Text)((RectTransform)GetComponent(typeof(RectTransform))).GetComponent(typeof(Text))).color;
+		Color col = ((Text)GetComponent(typeof(Text))).color;
 		col.a = 1 - timer / 2;
-		((Text)((RectTransform)GetComponent(typeof(RectTransform))).GetComponent(typeof(Text))).color = col;
+		((Text)GetComponent(typeof(Text))).color = col;
 	}
 
 
