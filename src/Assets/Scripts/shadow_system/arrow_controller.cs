@@ -39,40 +39,20 @@ public class arrow_controller : MonoBehaviour
 		for(i = 0;(i < 5);i = i + 1)
 		{
 			leds[i] = (GameObject)(GameObject.Instantiate(myled,new Vector3(leds_y[i],1.4f,leds_z[i]),Quaternion.identity));
-		    int _yw;
-				
-		    _yw = 180;
-            Vector3 _y;
-				
-            _y = leds[i].transform.eulerAngles;
-            _y.y = _yw;
-            leds[i].transform.eulerAngles = _y;
-		    int _xw;
-			
-		    _xw = 270;
-            Vector3 _x;
-			
-            _x = leds[i].transform.eulerAngles;
-            _x.x = _xw;
-            leds[i].transform.eulerAngles = _x;
+			Vector3 rotation_y = leds[i].transform.eulerAngles;
+			rotation_y.y = 180;
+			leds[i].transform.eulerAngles = rotation_y;
+			Vector3 rotation_x = leds[i].transform.eulerAngles;
+			rotation_x.x = 270;
+			leds[i].transform.eulerAngles = rotation_x;
 			
 			leds[(i + 5)] = (GameObject)(GameObject.Instantiate(myled,new Vector3(leds_y[(i + 5)],1.4f,leds_z[(i + 5)]),Quaternion.identity));
-		    int _yw2;
-			
-		    _yw2 = 180;
-            Vector3 _y2;
-				
-            _y2 = leds[(i + 5)].transform.eulerAngles;
-            _y2.y = _yw2;
-            leds[(i + 5)].transform.eulerAngles = _y2;
-		    int _xw2;
-			
-		    _xw2 = 270;
-            Vector3 _x2;
-			
-            _x2 = leds[(i + 5)].transform.eulerAngles;
-            _x2.x = _xw2;
-            leds[(i + 5)].transform.eulerAngles = _x2;
+			rotation_y = leds[(i + 5)].transform.eulerAngles;
+			rotation_y.y = 180;
+			leds[(i + 5)].transform.eulerAngles = rotation_y;
+			rotation_x = leds[(i + 5)].transform.eulerAngles;
+			rotation_x.x = 270;
+			leds[(i + 5)].transform.eulerAngles = rotation_x;
 		}
 		led_timer = 0;
 		led_timer2 = 0;
