@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class led_controller : MonoBehaviour
@@ -66,7 +65,7 @@ public class led_controller : MonoBehaviour
 		//rechte seite
 		for (i = 0; i < 7; i++)
 		{
-			leds_y[i] = (2.95f + UnityBuiltins.parseFloat(i) / 3);
+			leds_y[i] = (2.95f + i / 3f);
 			leds_z[i] = (2);
 		}
 
@@ -74,13 +73,13 @@ public class led_controller : MonoBehaviour
 		for (i = 7; i < 19; i++)
 		{
 			leds_y[i] = (4.95f);
-			leds_z[i] = 2 - (UnityBuiltins.parseFloat(i - 6) / 3);
+			leds_z[i] = 2 - ((i - 6) / 3f);
 		}
 
 		//linke seite (ohne rand)	
 		for (i = 1; i < 7; i++)
 		{
-			leds_y[i + 18] = (4.95f - UnityBuiltins.parseFloat(i) / 3);
+			leds_y[i + 18] = (4.95f - i / 3f);
 			leds_z[i + 18] = (-2);
 		}
 
@@ -88,7 +87,7 @@ public class led_controller : MonoBehaviour
 		for (i = 1; i < 12; i++)
 		{
 			leds_y[i + 24] = (2.95f);
-			leds_z[i + 24] = (-2 + UnityBuiltins.parseFloat(i) / 3);
+			leds_z[i + 24] = (-2 + i / 3f);
 		}
 
 	}
