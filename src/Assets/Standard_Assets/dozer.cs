@@ -401,10 +401,10 @@ public class dozer : MonoBehaviour {
 			float special=0;
 			
 			if(spin_counter2==3||spin_counter2==8) {
-				int wincn=Mathf.CeilToInt(Random.value*3);
-				spin_result[0]=wincn;
-				spin_result[1]=wincn;
-				spin_result[2]=wincn;	
+				int win_symbol=Mathf.CeilToInt(Random.value*3);
+				spin_result[0]=win_symbol;
+				spin_result[1]=win_symbol;
+				spin_result[2]=win_symbol;	
 				spin_time[2]=0.5f+4.5f*time_adjust;	
 				}
 			else if(spin_counter2==15){
@@ -616,10 +616,10 @@ public class dozer : MonoBehaviour {
 	
 	//Spielstand auf dem Gerät speichern
 	public void speichern() {
-		GameObject[] coin_go = GameObject.FindGameObjectsWithTag("coin");
+		GameObject[] coin_objects = GameObject.FindGameObjectsWithTag("coin");
 		string mydata = String.Empty;
-		foreach(GameObject no in coin_go) {
-			mydata+=(no.GetComponent(typeof(coin)) as coin).typ.ToString()+"a"+no.transform.position.x.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.position.y.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.position.z.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture)+"a"+no.transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture)+"b";
+		foreach(GameObject coin_object in coin_objects) {
+			mydata+=(coin_object.GetComponent(typeof(coin)) as coin).typ.ToString()+"a"+coin_object.transform.position.x.ToString(CultureInfo.InvariantCulture)+"a"+coin_object.transform.position.y.ToString(CultureInfo.InvariantCulture)+"a"+coin_object.transform.position.z.ToString(CultureInfo.InvariantCulture)+"a"+coin_object.transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture)+"a"+coin_object.transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture)+"a"+coin_object.transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture)+"b";
 		}
 		save_time();
 		PlayerPrefs.SetString("mysave",mydata);
@@ -652,7 +652,7 @@ public class dozer : MonoBehaviour {
 		}
 		
 	//Spielstand laden, AdMob-Banner anzeigen
-	public void load(bool f) {
+	public void load(bool spawn_coins) {
 		spin_counter=PlayerPrefs.GetInt("spin_counter",0);
 		coins=PlayerPrefs.GetInt("coins",100);
 		tokens=PlayerPrefs.GetInt("tokens",0);
@@ -674,9 +674,9 @@ public class dozer : MonoBehaviour {
 		coins_earned=PlayerPrefs.GetInt("coins_earned",0);
 		stats_string=PlayerPrefs.GetString("stats_string","0,0,0,0,0,0,0,0");
 		string[] stats_array = stats_string.Split(","[0]);
-		for(int somenumber=0;somenumber<8;somenumber++)
-			mystats[somenumber]=UnityBuiltins.parseInt(stats_array[somenumber]);
-		if(f==true) {
+		for(int i=0;i<8;i++)
+			mystats[i]=UnityBuiltins.parseInt(stats_array[i]);
+		if(spawn_coins==true) {
 			string mysave=PlayerPrefs.GetString("mysave",start_string);
 			string[] coin_array=null;
 			string[] mycoin_array=null;
